@@ -28,7 +28,7 @@ public static class Session
 		Transform t = GameObject.Find(parts[0])?.transform;
 		for (int i = 1; i < parts.Length && t != null; i++)
 			t = int.TryParse(parts[i], out int k) ? (k < t.childCount ? t.GetChild(k) : null) : t.Find(parts[i]);
-		return t == null ? null : t.gameObject;
+		return t == null || !t.gameObject.activeInHierarchy ? null : t.gameObject;
 	}
 
 	public static GameObject LocalPlayer()

@@ -10,13 +10,20 @@ using Xunit;
 // Drives the example's scenes as a player would, one action a line.
 public static class G
 {
-	// A fresh run: the engine, the servers and the purchaser that outlives scenes.
-	public static void Start()
+	// A fresh run: the engine, the servers and the purchaser that outlives scenes; the lobby is
+	// loaded unless the test sets something first.
+	public static void Start(bool load = true)
 	{
 		Purchaser.instance = null;
 		foreach (string f in new[] { "m_StoreController", "m_StoreExtensionProvider" })
 			typeof(Purchaser).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Session.Start();
+		if (load)
+		{
+			Session.Start();
+			return;
+		}
+		EngineHost.Reset();
+		Scenes.Register();
 	}
 
 	// A fresh run to the lobby with a nickname chosen.

@@ -103,6 +103,7 @@ namespace UnityEngine
 			if (a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			Quaternion r = new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
 			float m = (float)Math.Sqrt(r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w);
+			if (m < 1e-6f) return identity;
 			return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
 		}
 
