@@ -71,12 +71,34 @@ public static class G
 		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 	}
 
-	// A remote player joins at a place in front of the local player's spawn.
+	// A remote player joins and its state puts it at a place.
 	public static GameObject Remote(string name, int character, int weapon, float x, float z)
 	{
-		Do("join " + name + " " + character + " " + weapon + " " + x + " " + z, "wait 0.1");
+		Do("join " + name + " " + character + " " + weapon + " " + x + " " + z, "state " + name + " " + x + " 1 " + z + " 100", "wait 1");
 		return PhotonHost.ViewOf(PhotonHost.Find(name)).gameObject;
 	}
+
+	// Stands the local player at a place, looking along +z.
+	public static GameObject Stand(float x, float z)
+	{
+		GameObject me = Me();
+		me.transform.position = new Vector3(x, 1f, z);
+		me.transform.rotation = Quaternion.identity;
+		return me;
+	}
+
+	// Turns the local player so that its camera looks at a point.
+	public static void Aim(Vector3 at)
+	{
+		Transform cam = Me().GetComponent<PlayerNetworkMover>().fpc.transform;
+		Me().transform.rotation = Quaternion.LookRotation(at - cam.position, Vector3.up);
+	}
+
+	public static float Health(GameObject player) { return Field<float>(player.GetComponent<PlayerNetworkMover>(), "health"); }
+
+	public static float Alpha(string path) { return Find(path).GetComponent<Graphic>().canvasRenderer.GetAlpha(); }
+
+	public static void Fire() { Do("press FireButton", "release FireButton", "wait 0.1"); }
 
 	public static void NoErrors() { Assert.Empty(EngineHost.errors); }
 }
