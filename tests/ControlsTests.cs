@@ -9,6 +9,7 @@ public class ControlsTests
 		GameObject me = G.Stand(0, 0);
 		if (button != null) G.Do("press " + button);
 		G.Do("stick 0 1", "wait 1", "stick 0 0");
+		if (button != null) G.Do("release " + button);
 		return me.transform.position.z;
 	}
 

@@ -79,8 +79,6 @@ public class PhotonPlayer
 			if (p.Value == null) customProperties.Remove(p.Key); else customProperties[p.Key] = p.Value;
 		if (PhotonNetwork.room != null) PhotonNetwork.Later("OnPhotonPlayerPropertiesChanged", new object[] { this, propertiesToSet });
 	}
-
-	public override string ToString() { return "#" + ID + " '" + name + "'"; }
 }
 
 public static class ScoreExtensions
@@ -106,7 +104,6 @@ public class PhotonStream
 	internal List<object> data;
 	int read;
 	public bool isWriting { get; private set; }
-	public bool isReading { get { return !isWriting; } }
 
 	internal PhotonStream(bool write, object[] incoming)
 	{

@@ -60,7 +60,6 @@ namespace UnityEngine
 		public static void Step(float dt)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			foreach (MonoBehaviour b in Behaviours())

@@ -25,8 +25,6 @@ namespace UnityEngine
 
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return EngineHost.Clone(original, null, null);
