@@ -323,7 +323,7 @@ public static class PhotonNetwork
 
 	internal static void Broadcast(string callback, params object[] args)
 	{
-		foreach (GameObject g in EngineHost.SceneObjects())
+		foreach (GameObject g in EngineHost.SceneObjects().Where(g => g.activeInHierarchy))
 			EngineHost.Send(g, callback, args.Length == 1 ? args[0] : args.Length == 0 ? null : args);
 	}
 
