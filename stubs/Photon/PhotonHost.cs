@@ -63,10 +63,7 @@ public static class PhotonHost
 	public static void State(PhotonView view, params object[] values)
 	{
 		foreach (MonoBehaviour b in EngineHost.Scripts(view.gameObject))
-		{
-			System.Reflection.MethodInfo m = EngineHost.FindMethod(b.GetType(), "OnPhotonSerializeView");
-			if (m != null) EngineHost.Invoke(b, m, new object[] { new PhotonStream(false, values), new PhotonMessageInfo { sender = view.owner } });
-		}
+			EngineHost.Call(b, "OnPhotonSerializeView", new PhotonStream(false, values), new PhotonMessageInfo { sender = view.owner });
 	}
 
 	// What this client's view sent last.

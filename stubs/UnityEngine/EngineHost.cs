@@ -115,8 +115,8 @@ namespace UnityEngine
 		// Sends an engine event (OnTriggerEnter, OnParticleCollision, ...) to an object's scripts.
 		public static void Send(GameObject target, string message, object argument)
 		{
-			foreach (Component c in target.components.ToArray())
-				if (c is MonoBehaviour b && !b.destroyed) Call(b, message, argument);
+			foreach (MonoBehaviour b in Scripts(target))
+				if (!b.destroyed) Call(b, message, argument);
 		}
 
 		public static void Pause(bool paused)
