@@ -135,7 +135,7 @@ public static class Scenes
 	static ChangeWeapon Weapons(GameObject host)
 	{
 		ChangeWeapon cw = host.AddComponent<ChangeWeapon>();
-		for (int i = 1; i <= 9; i++) Set(cw, "Weapon" + i, Obj("Weapon" + i, host.transform, i == 1));
+		for (int i = 1; i <= 9; i++) Set(cw, "Weapon" + i, Obj("WeaponModel" + i, host.transform, i == 1));
 		return cw;
 	}
 

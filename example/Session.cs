@@ -14,9 +14,16 @@ public static class Session
 {
 	public const float frame = 1f / 30f;
 
-	public static void Start()
+	// The device, optional: a screen as WIDTHxHEIGHT and a platform (IPhonePlayer, Android, ...).
+	public static void Start(params string[] device)
 	{
 		EngineHost.Reset();
+		foreach (string d in device)
+		{
+			string[] size = d.Split('x');
+			if (size.Length == 2 && char.IsDigit(d[0])) EngineHost.SetScreen(int.Parse(size[0]), int.Parse(size[1]));
+			else EngineHost.SetPlatform((RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), d));
+		}
 		Scenes.Register();
 		EngineHost.LoadScene("lobby");
 	}

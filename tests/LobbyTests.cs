@@ -211,8 +211,8 @@ public class LobbyTests
 		G.Lobby();
 		G.Do("click Weapon6");
 		Assert.Equal("UNLOCK M247 $0.99", G.Text("WeaponText"));
-		Assert.NotNull(G.Find("WeaponPreview/Weapon6"));
-		Assert.Null(G.Find("WeaponPreview/Weapon1"));
+		Assert.NotNull(G.Find("WeaponPreview/WeaponModel6"));
+		Assert.Null(G.Find("WeaponPreview/WeaponModel1"));
 		G.Do("click Weapon9", "click WeaponBuy");
 		Assert.Equal("Complete <color=#A1EABAFF>Green</color> Achievements to Unlock GRENADE", G.Text("ErrorText"));
 		G.Do("click Weapon3", "click WeaponBuy");
