@@ -32,7 +32,7 @@ public class Barrel : MonoBehaviour
                 {
                     float distance = (this.gameObject.transform.position  - hit.transform.position).magnitude;
                     // Linear falloff: 0 units gives 120 damage, 5 gives 60, the 10-unit edge 0.
-                    float multiplier = 1.0f - (distance / radius);
+                    float multiplier = Mathf.Clamp01(1.0f - (distance / radius));
                     Debug.Log("çarptım " + Mathf.Abs(120.0f * multiplier));
                     hit.transform.GetComponent<PhotonView>().RPC("GetShot", PhotonTargets.All, Mathf.Abs(120.0f * multiplier), enemyName);
                 }

@@ -408,6 +408,9 @@ public class ChangeCharacter : MonoBehaviour {
 	/// </summary>
 	public void returnOpenCharacter() {
 	
+		discoParticle.SetActive(false);
+		melParticle.SetActive (false);
+		glowParticle.SetActive (false);
 		rend.material = mat1;
 		rend.sharedMesh = microMale;
 		

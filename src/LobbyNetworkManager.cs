@@ -245,7 +245,7 @@ public class LobbyNetworkManager : MonoBehaviour {
 
 	public void okPressed()
 	{
-		if(nicknameField.text == "Nickname" || nicknameField.text == string.Empty)
+		if(nicknameField.text == "Nickname" || nicknameField.text == string.Empty || nicknameField.text == "Enter Valid Nickname!")
 		{
 			nicknameField.text = "Enter Valid Nickname!";
 			StartCoroutine(wrongNickname());

@@ -351,14 +351,14 @@ public class NetworkManager : Photon.MonoBehaviour
 			go.transform.localScale = new Vector3(1, 1, 1);
 
 			go.transform.Find("Name").GetComponent<Text>().text = sortedPlayers[i].name;
-			if (sortedPlayers[i].name == PhotonNetwork.player.name)
+			if (sortedPlayers[i].isLocal)
 			{
 				go.transform.Find("Name").GetComponent<Text>().color = new Color(234f / 255f, 210f / 255f, 17f / 255f);
 			}
 			go.transform.Find("Score").GetComponent<Text>().text = sortedPlayers[i].GetScore().ToString();
 
 			//win
-			if (sortedPlayers[i].GetScore() == killToWin)
+			if (sortedPlayers[i].GetScore() == killToWin && !gameOver)
 			{
 				GameObject[] players;
 				players = GameObject.FindGameObjectsWithTag("Player");
@@ -379,7 +379,7 @@ public class NetworkManager : Photon.MonoBehaviour
 				int killcount = PlayerPrefs.GetInt("killcount");
 				PlayerPrefs.SetInt("killcount", killcount + PhotonNetwork.player.GetScore());
 				int wincount = PlayerPrefs.GetInt("wincount");
-				int win = sortedPlayers[i].name == PhotonNetwork.player.name ? 1 : 0;
+				int win = sortedPlayers[i].isLocal ? 1 : 0;
 				PlayerPrefs.SetInt("wincount", wincount + win);
 			}
 

@@ -121,6 +121,9 @@ public class PlayerNetworkMover : Photon.MonoBehaviour
 		}
 		else
 		{
+			position = transform.position;
+			rotation = transform.rotation;
+			rot = fpc.transform.rotation;
 			StartCoroutine("UpdateData");
 		}
 	}
@@ -208,7 +211,7 @@ public class PlayerNetworkMover : Photon.MonoBehaviour
 
 	void Update()
 	{
-		if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonUp("Powerup"))
+		if (photonView.isMine && UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonUp("Powerup"))
 		{
 			invisMine = true;
 			gameObject.GetComponent<PhotonView>().RPC("Invis", PhotonTargets.All);

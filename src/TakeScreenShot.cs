@@ -52,8 +52,12 @@ public class TakeScreenshot : MonoBehaviour
 		//and we read this texture for saving.
 		screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
 		screenShot.Apply();
+		camera.targetTexture = null;
+		RenderTexture.active = null;
+		Destroy(rt);
 	
 		byte[] pngShot = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		
 		// Saved one folder above the data path. The suffix runs 0 to 1023, so names can repeat and
 		// overwrite.

@@ -160,6 +160,8 @@ public class ComponentTests
 		byte[] png = File.ReadAllBytes(Directory.GetFiles(folder, "screenshot__*.png").Single());
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4).ToArray());
 		Assert.Equal(64, png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19]);
+		Assert.Null(Camera.main.targetTexture);
+		Assert.Null(RenderTexture.active);
 	}
 
 	[Fact]

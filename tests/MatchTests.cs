@@ -81,12 +81,28 @@ public class MatchTests
 		Assert.False(G.Me().GetComponent<PlayerNetworkMover>().fpsCont.enabled);
 		Assert.Equal(10, PlayerPrefs.GetInt("killcount"));
 		Assert.Equal(1, PlayerPrefs.GetInt("wincount"));
-		G.Do("wait 14.5");
+		PhotonHost.Find("Bob").SetCustomProperties(new ExitGames.Client.Photon.Hashtable { { "Ping", 40 } });
+		G.Do("wait 0.1");
+		Assert.Equal(10, PlayerPrefs.GetInt("killcount"));
+		Assert.Equal(1, PlayerPrefs.GetInt("wincount"));
+		G.Do("wait 14.4");
 		Assert.StartsWith("Restarting in:", G.Text("Restarting"));
 		G.Do("wait 2");
 		Assert.Null(G.Find("Winner"));
 		Assert.Equal(0, PhotonNetwork.player.GetScore());
 		Assert.True(G.Me().GetComponent<PlayerNetworkMover>().fpsCont.enabled);
+	}
+
+	[Fact]
+	public void AWinUnderMyNameIsMineOnlyWhenItIsMe()
+	{
+		G.Lobby();
+		G.Do("click PlayButton", "click Left2", "click CreateButton", "wait 0.3", "join Me 1 1 0 5", "wait 0.1");
+		PhotonNetwork.playerList.Single(p => !p.isLocal).SetScore(10);
+		G.Do("wait 0.1");
+		Assert.Equal("Winner Me", G.Text("Winner"));
+		Assert.Equal(0, PlayerPrefs.GetInt("wincount"));
+		Assert.Single(G.Find("ScoreList").transform.GetComponentsInChildren<Text>(), t => t.color.r == 234f / 255f);
 	}
 
 	[Fact]
@@ -179,6 +195,8 @@ public class MatchTests
 		Assert.True(bob.GetComponent<PlayerNetworkMover>().puff.activeSelf);
 		G.Do("rpc Bob Fire", "wait 0.1");
 		Assert.Equal(0, bob.layer);
+		G.Do("press PowerupButton", "release PowerupButton", "wait 0.4");
+		Assert.Equal(0, bob.layer);
 	}
 
 	[Fact]
@@ -258,7 +276,9 @@ public class MatchTests
 		object[] sent = PhotonHost.Sent(G.Me().GetComponent<PhotonView>());
 		Assert.Equal(new Vector3(2, 1, 3), (Vector3)sent[0]);
 		Assert.Equal(100f, sent[3]);
-		GameObject bob = G.Remote("Bob", 1, 1, 0, 5);
+		G.Do("join Bob 1 1 0 5", "wait 0.5");
+		GameObject bob = PhotonHost.ViewOf(PhotonHost.Find("Bob")).gameObject;
+		Assert.True((bob.transform.position - new Vector3(0, 1, 5)).magnitude < 0.01f);
 		G.Do("state Bob 3 1 4 55", "wait 1");
 		Assert.True((bob.transform.position - new Vector3(3, 1, 4)).magnitude < 0.01f);
 		Assert.Equal(55f, G.Health(bob));
