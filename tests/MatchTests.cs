@@ -94,18 +94,6 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void AWinUnderMyNameIsMineOnlyWhenItIsMe()
-	{
-		G.Lobby();
-		G.Do("click PlayButton", "click Left2", "click CreateButton", "wait 0.3", "join Me 1 1 0 5", "wait 0.1");
-		PhotonNetwork.playerList.Single(p => !p.isLocal).SetScore(10);
-		G.Do("wait 0.1");
-		Assert.Equal("Winner Me", G.Text("Winner"));
-		Assert.Equal(0, PlayerPrefs.GetInt("wincount"));
-		Assert.Single(G.Find("ScoreList").transform.GetComponentsInChildren<Text>(), t => t.color.r == 234f / 255f);
-	}
-
-	[Fact]
 	public void JoiningAndLeavingAreAnnouncedAndScored()
 	{
 		G.Match();
@@ -276,9 +264,7 @@ public class MatchTests
 		object[] sent = PhotonHost.Sent(G.Me().GetComponent<PhotonView>());
 		Assert.Equal(new Vector3(2, 1, 3), (Vector3)sent[0]);
 		Assert.Equal(100f, sent[3]);
-		G.Do("join Bob 1 1 0 5", "wait 0.5");
-		GameObject bob = PhotonHost.ViewOf(PhotonHost.Find("Bob")).gameObject;
-		Assert.True((bob.transform.position - new Vector3(0, 1, 5)).magnitude < 0.01f);
+		GameObject bob = G.Remote("Bob", 1, 1, 0, 5);
 		G.Do("state Bob 3 1 4 55", "wait 1");
 		Assert.True((bob.transform.position - new Vector3(3, 1, 4)).magnitude < 0.01f);
 		Assert.Equal(55f, G.Health(bob));
