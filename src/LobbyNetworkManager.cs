@@ -376,8 +376,7 @@ public class LobbyNetworkManager : MonoBehaviour {
     	RoomInfo[] tempList = PhotonNetwork.GetRoomList();
     	foreach(RoomInfo game in tempList)
     	{
-    		ExitGames.Client.Photon.Hashtable roomP = new ExitGames.Client.Photon.Hashtable();
-			roomP = game.customProperties;
+    		ExitGames.Client.Photon.Hashtable roomP = game.customProperties;
 			RoomInfo room = game;
 			string mapName = string.Empty;
 			bool isPrivateRoom = (bool)roomP["private"];
@@ -404,9 +403,7 @@ public class LobbyNetworkManager : MonoBehaviour {
 
     void JoinButtonClicked(RoomInfo room)
 	{
-    	ExitGames.Client.Photon.Hashtable roomP = new ExitGames.Client.Photon.Hashtable();
-		roomP = room.customProperties;
-		string mapName = string.Empty;
+    	ExitGames.Client.Photon.Hashtable roomP = room.customProperties;
 		bool isPrivateRoom = (bool)roomP["private"];
 		passwordToCheck = (string)roomP["password"];
 		roomToJoin = room.name;

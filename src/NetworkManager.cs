@@ -125,8 +125,7 @@ public class NetworkManager : Photon.MonoBehaviour
 			powerup.SetActive(true);
 		}
 
-		ExitGames.Client.Photon.Hashtable hash = new ExitGames.Client.Photon.Hashtable();
-		hash = PhotonNetwork.room.customProperties;
+		ExitGames.Client.Photon.Hashtable hash = PhotonNetwork.room.customProperties;
 		killToWin = (int)hash["kill"];
 		this.titleText.GetComponent<Text>().text = hash["kill"].ToString () + " KILLS TO WIN";
 
@@ -273,7 +272,7 @@ public class NetworkManager : Photon.MonoBehaviour
 
 	private void OnPhotonPlayerConnected(PhotonPlayer newPlayer)
 	{
-		GameObject go = Instantiate(messagePrefab) as GameObject;
+		GameObject go = Instantiate(messagePrefab);
 		go.transform.SetParent(messageWindow.transform);
 		go.transform.localScale = new Vector3 (1, 1, 1);
 		go.GetComponent<Text>().text = newPlayer.name + " joined";
@@ -283,7 +282,7 @@ public class NetworkManager : Photon.MonoBehaviour
 
 	private void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
 	{
-		GameObject go = Instantiate(messagePrefab) as GameObject;
+		GameObject go = Instantiate(messagePrefab);
 		go.transform.SetParent(messageWindow.transform);
 		go.transform.localScale = new Vector3 (1, 1, 1);
 		go.GetComponent<Text>().text = otherPlayer.name + " left";
@@ -346,7 +345,7 @@ public class NetworkManager : Photon.MonoBehaviour
 		PhotonPlayer[] sortedPlayers = sortScores();
 		for (int i = 0; i < sortedPlayers.Length; i++)
 		{
-			GameObject go = Instantiate(playerScoreEntryPrefab) as GameObject;
+			GameObject go = Instantiate(playerScoreEntryPrefab);
 			go.transform.SetParent(scoreList.transform);
 			go.transform.localScale = new Vector3(1, 1, 1);
 
@@ -405,7 +404,7 @@ public class NetworkManager : Photon.MonoBehaviour
 	[PunRPC]
 	private void AddMessage_RPC(string message)
 	{
-		GameObject go = Instantiate(messagePrefab) as GameObject;
+		GameObject go = Instantiate(messagePrefab);
 		go.transform.SetParent(messageWindow.transform);
 		go.transform.localScale = new Vector3 (1, 1, 1);
 		go.GetComponent<Text>().text = message;
@@ -414,7 +413,7 @@ public class NetworkManager : Photon.MonoBehaviour
 	[PunRPC]
 	private void ChatMessage_RPC(string message)
 	{
-		GameObject go = Instantiate(chatPrefab) as GameObject;
+		GameObject go = Instantiate(chatPrefab);
 		go.transform.SetParent(chatWindow.transform);
 		go.transform.localScale = new Vector3 (1, 1, 1);
 		go.GetComponent<Text>().text = message;
