@@ -29,7 +29,7 @@ public class LaserSight : MonoBehaviour {
 		}else if (Input.GetMouseButton (1)) {
 			line.enabled = true;
 			line.SetPosition (0, muzzle.transform.position);
-			line.SetPosition (1, point.origin + point.direction * 100);
+			line.SetPosition (1, point.origin + point.direction * range);
 		} else {
 			line.enabled = false;
 		}
