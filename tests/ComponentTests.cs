@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 using UnityStandardAssets.SceneUtils;
 using Xunit;
 
-// C1-C12: each component added to an object, its fields set as a scene would, frames run.
+// Each component added to an object, its fields set as a scene would, frames run.
 public class ComponentTests
 {
 	static void Scene(Action build)

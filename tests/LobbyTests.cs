@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
-// L1-L10 through the lobby scene of the example.
+// The lobby, through the lobby scene of the example.
 public class LobbyTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// M1, M2 and M4-M14 through the match scenes of the example.
+// The match, through the match scenes of the example.
 public class MatchTests
 {
 	[Fact]

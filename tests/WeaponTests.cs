@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// M3 and the weapons' rules, through the match scenes of the example.
+// The weapons and their rules, through the match scenes of the example.
 public class WeaponTests
 {
 	[Fact]
